@@ -49,6 +49,8 @@ public class LoadController : MonoBehaviour
         else
         {
             CurrentEventFlow = StageSaveData.CurrentHamlet.GetEventFlows().Find(e => e.Id == eventId);
+            if (eventId == "tutorial10Before")
+                ((TutorialHamlet)StageSaveData.CurrentHamlet).InitSkillTutorial();
 
             StageSaveData.Save();
         }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// 夜の終了時に人狼を始末できたら勝利。
 /// </summary>
-public class Citizen : Role
+public partial class Citizen : Role
 {
     internal override string NameInShort
     {

@@ -1,27 +1,7 @@
 using UnityEngine;
 
-public class Fox : Citizen
+public partial class Fox
 {
-    //妖狐.
-    internal override string NameInShort { get { return "狐"; } }
-
-    public override RoleType GetRoleType()
-    {
-        return RoleType.Fox;
-    }
-
-    public override bool Seen(Character seer)
-    {
-        StageController.AddHistory(Self.NameWithRole + "は占い師に占われましたが、村人の振りをしました。");
-        return false;
-    }
-
-    public override bool Bitten(Character wolf)
-    {
-        StageController.AddHistory(Self.NameWithRole + "は人狼の襲撃を受けましたが、村人の振りをしました。");
-        return false;
-    }
-
     //狐耐性妖狐
     public override void Defended(Character knight)
     {
@@ -44,10 +24,5 @@ public class Fox : Citizen
             StageController.AddHistory(Self.NameWithRole + "に宿った狐火が発火して突如として燃え上がりました。");
             StageController.Singleton.Kill(Self);
         }
-    }
-
-    public static bool HasRole(Character character)
-    {
-        return character.Role is Fox;
     }
 }

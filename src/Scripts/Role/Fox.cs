@@ -1,4 +1,4 @@
-public class Fox : Psycho
+public partial class Fox : Psycho
 {
     internal override string NameInShort
     {
