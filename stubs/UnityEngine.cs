@@ -298,7 +298,7 @@ namespace UnityEngine
             Console.Error.WriteLine(message);
             if (inHandler) return;
             inHandler = true;
-            try { Application.RaiseLog(Convert.ToString(message), Environment.StackTrace, type); }
+            try { Application.RaiseLog(Convert.ToString(message), string.Empty, type); }
             finally { inHandler = false; }
         }
     }

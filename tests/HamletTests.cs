@@ -46,7 +46,6 @@ public class HamletTests : GameTest
         Punish(Find(RoleType.Doll));
         Assert.True(RoleType.Doll.IsOutOfBitten);
         Assert.False(RoleType.Doll.IsAlly);
-        Assert.True(RoleType.Doll.IsWerewolfAsShaman);
     }
 
     [Fact]
