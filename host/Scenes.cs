@@ -306,7 +306,7 @@ public static class Scenes
         type.IsWerewolfAsSeer = isWerewolfAsSeer;
         type.IsWerewolfAsShaman = isWerewolfAsShaman;
         type.IsOutOfBitten = isOutOfBitten;
-        type.SelectString = selectString;
+        type.SelectString = selectString ?? string.Empty;
         type.IsSelectable = isSelectable;
         type.Score = score;
         type.ComingOutButton = comingOutButton;

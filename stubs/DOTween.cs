@@ -16,7 +16,6 @@ namespace DG.Tweening
         private float elapsed;
         private float? start;
         internal bool Relative;
-        internal Ease Ease;
 
         internal Tween(UnityEngine.Object target, Func<float> get, Action<float> set, float endValue, float duration)
         {
@@ -68,7 +67,6 @@ namespace DG.Tweening
     {
         public static Tween SetEase(this Tween t, Ease ease)
         {
-            t.Ease = ease;
             return t;
         }
 

@@ -48,14 +48,14 @@ namespace UnityEngine
     public static class FrameLoop
     {
         /// <summary>Simulated seconds per frame.</summary>
-        public const float DeltaTime = 0.1f;
+        internal const float DeltaTime = 0.1f;
 
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<KeyValuePair<float, Action>> timers = new List<KeyValuePair<float, Action>>();
         internal static readonly List<Func<bool>> Tweens = new List<Func<bool>>();
         private static bool tapped;
 
-        public static float Time { get; private set; }
+        internal static float Time { get; private set; }
         internal static bool MouseDown { get; private set; }
         internal static string PendingScene { get; set; }
 
