@@ -18,10 +18,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            var source = original as GameObject ?? ((Component)(Object)original).gameObject;
-            var copy = GameObject.Copy(source, parent);
-            if (original is GameObject) return (T)(Object)copy;
-            return (T)(Object)copy.GetComponent(original.GetType());
+            return (T)(Object)GameObject.Copy((GameObject)(Object)original, parent);
         }
 
         public static void Destroy(Object o)
@@ -73,7 +70,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 
         public T[] GetComponentsInChildren<T>()
         {
@@ -93,7 +89,7 @@ namespace UnityEngine
         }
 
         /// <summary>The object and its descendants in hierarchy order; activeOnly skips inactive branches.</summary>
-        public static IEnumerable<GameObject> Walk(GameObject root, bool activeOnly)
+        internal static IEnumerable<GameObject> Walk(GameObject root, bool activeOnly)
         {
             if (root.destroyed || activeOnly && !root.active) yield break;
             yield return root;
