@@ -9,7 +9,6 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    public static readonly string[] Names = { "Menu", "Load", "Talk", "Description", "Main", "Share", "Skill" };
     private static readonly string[] MainPlayers = { "reimu", "marisa", "sakuya", "youmu" };
 
     public static void Register()

@@ -34,8 +34,13 @@ public static class Terminal
         foreach (var g in OnScreen().Where(g => !inButton.Contains(g)))
         {
             var button = g.GetComponent<Button>();
-            var parts = button == null ? Parts(g) : new[] { "<" + names[button] + ">" }.Concat(Visible(g, 0, 0).SelectMany(Parts));
-            if (button != null) inButton.UnionWith(Visible(g, 0, 0));
+            var parts = Parts(g);
+            if (button != null)
+            {
+                var held = Visible(g, 0, 0).ToList();
+                inButton.UnionWith(held);
+                parts = new[] { "<" + names[button] + ">" }.Concat(held.SelectMany(Parts));
+            }
             var line = string.Join(" ", parts);
             if (line.Length > 0) screen.AppendLine(line);
         }
