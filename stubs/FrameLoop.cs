@@ -138,6 +138,13 @@ namespace UnityEngine
             }
         }
 
+        // OnDisable of each enabled behaviour of an active object that is being destroyed.
+        internal static void Deactivate(GameObject root)
+        {
+            foreach (var mb in GameObject.Walk(root, true).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList())
+                Send(mb, "OnDisable");
+        }
+
         private static IEnumerable<MonoBehaviour> Behaviours()
         {
             return GameObject.Roots.ToList().SelectMany(r => GameObject.Walk(r, true))

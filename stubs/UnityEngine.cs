@@ -100,6 +100,7 @@ namespace UnityEngine
 
         internal void DestroyTree()
         {
+            if (activeInHierarchy) FrameLoop.Deactivate(this);
             foreach (var g in Walk(this, false).ToList())
             {
                 g.destroyed = true;
@@ -282,8 +283,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        private static bool inHandler;
-
         public static void Log(object message) { Write(message, LogType.Log); }
         public static void LogWarning(object message) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
@@ -291,10 +290,7 @@ namespace UnityEngine
         private static void Write(object message, LogType type)
         {
             Console.Error.WriteLine(message);
-            if (inHandler) return;
-            inHandler = true;
-            try { Application.RaiseLog(Convert.ToString(message), string.Empty, type); }
-            finally { inHandler = false; }
+            Application.RaiseLog(Convert.ToString(message), string.Empty, type);
         }
     }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -17,6 +18,15 @@ public class JobTests : GameTest
 
         Assert.True(OnScreen("Continue") && OnScreen("Practice") && OnScreen("Skill"));
         Assert.Contains("オートセーブされた中断データは削除されます", Screen);
+
+        LoadMenu();
+        var logged = new List<string>();
+        Application.LogCallback record = (condition, stackTrace, type) => logged.Add(condition);
+        Application.logMessageReceivedThreaded += record;
+        Debug.Log("ping");
+        Application.logMessageReceivedThreaded -= record;
+        // The kept controller and this Menu's own each echo it once; those of earlier Menus are gone.
+        Assert.Equal(Enumerable.Repeat("ping :  : Log", 6).Append("ping"), logged);
     }
 
     [Fact]

@@ -25,12 +25,23 @@ public class SystemController : MonoBehaviour
         Application.logMessageReceivedThreaded += HandleLog;
     }
 
+    private void OnDisable()
+    {
+        Application.logMessageReceivedThreaded -= HandleLog;
+    }
+
+    [System.ThreadStatic]
+    private static bool handlingLog;
+
     private void HandleLog(string condition, string stackTrace, LogType type)
     {
+        if (handlingLog) return;
+        handlingLog = true;
         var text = string.Format("{0} : {1} : {2}", condition, stackTrace, type);
         Debug.Log(text);
         Debug.LogWarning(text);
         Debug.LogError(text);
+        handlingLog = false;
     }
 
     private void Awake()
