@@ -23,10 +23,10 @@ public class Characters : MonoBehaviour
         // SPが居る場合はGMを候補から除く
         if (hasSpell)
         {
-            var spell = candidates.Find(c => c.Name == StageSaveData.CurrentHamlet.GmName);
-            if (spell != null)
+            var gm = candidates.Find(c => c.Name == StageSaveData.CurrentHamlet.GmName);
+            if (gm != null)
             {
-                candidates.Remove(spell);
+                candidates.Remove(gm);
             }
         }
 

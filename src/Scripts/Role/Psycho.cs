@@ -56,17 +56,17 @@ public class Psycho : Role
         // 初回の占い結果を死亡者への白判定に差し替える
 		if (1 == HistoryAsSeer.Count)
 		{
-			Character aliveTarget = StageController.Singleton.CharactersOnStage.FindRandom(c => c.Status.IsDead);
+			Character deadTarget = StageController.Singleton.CharactersOnStage.FindRandom(c => c.Status.IsDead);
 
 			// 死者が居ない場合はそのままでOK
-			if (aliveTarget == null)
+			if (deadTarget == null)
 			{
 				return true;
 			}
 
 			// 既に死亡者を占っている場合は白判定にする
 			var firstResult = HistoryAsSeer[0];
-			if (firstResult.Target == aliveTarget)
+			if (firstResult.Target == deadTarget)
 			{
 				firstResult.IsWerewolf = false;
 				return ret;
@@ -77,7 +77,7 @@ public class Psycho : Role
 			foreach (var seer in StageController.Singleton.Alives.FindAll(c => c.SelfStyledRoleType == RoleType.Seer))
 			{
 				if (seer.Role.PublishResult != null &&
-					seer.Role.PublishResult.Target == aliveTarget)
+					seer.Role.PublishResult.Target == deadTarget)
 				{
 					++alreadyCheck;
 				}
@@ -88,7 +88,7 @@ public class Psycho : Role
 			}
 
 			// 初回結果を差し替える
-			firstResult.Target = aliveTarget;
+			firstResult.Target = deadTarget;
 			firstResult.IsWerewolf = false;
 		}
 
@@ -266,9 +266,9 @@ public class Psycho : Role
         }
 
 		// 狂が結果を返して全ての人狼を発見可能にならないかチェック
-		int write = StageController.Singleton.Count(RoleType.Werewolf);
+		int werewolfCount = StageController.Singleton.Count(RoleType.Werewolf);
 		int foundCount = HistoryAsSeer.FindAll(h => h.IsWerewolf.Value).Count;
-		if(write == foundCount)
+		if(werewolfCount == foundCount)
         {
             return new CheckResult() { Target = SelectedCharacter, IsWerewolf = false };
         }
@@ -299,9 +299,9 @@ public class Psycho : Role
 		}
 
 		// 狂が結果を返して全ての人狼を発見可能にならないかチェック
-		int write = StageController.Singleton.Count(RoleType.Werewolf);
+		int werewolfCount = StageController.Singleton.Count(RoleType.Werewolf);
 		int foundCount = HistoryAsShaman.FindAll(h => h.IsWerewolf.Value).Count;
-		if (write == foundCount + 1)
+		if (werewolfCount == foundCount + 1)
 		{
 			return new CheckResult() { Target = SelectedCharacter, IsWerewolf = false };
 		}

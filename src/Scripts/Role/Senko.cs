@@ -87,14 +87,14 @@ public class Senko : Fox
     //人狼要素4-2：仙狐系狐火発火(狐要素8-2 : 狐火発火)
     public override bool Seen(Character seer)
     {
-        bool self = Self.Status.IsDead;
+        bool wasDead = Self.Status.IsDead;
         bool result = base.Seen(seer);
 
-        if (canFireSeer && !self)
+        if (canFireSeer && !wasDead)
         {
             FoxFire(seer);
         }
-        if (canFireAll && !self)
+        if (canFireAll && !wasDead)
         {
             BurnAll();
         }
@@ -146,8 +146,8 @@ public class Senko : Fox
     {
         if (canFireInit && !Self.Status.IsDead)
         {
-            Character random = StageController.Singleton.Alives.FindRandom(c => !Fox.HasRole(c) && !c.IsFoxFired);
-            FoxFire(random);
+            Character target = StageController.Singleton.Alives.FindRandom(c => !Fox.HasRole(c) && !c.IsFoxFired);
+            FoxFire(target);
         }
     }
 

@@ -86,14 +86,14 @@ public class Werewolf : Psycho
             }
         }
 
-        foreach (Character history in biteHistory.Keys)
+        foreach (Character bitten in biteHistory.Keys)
         {
-            if (targets.Contains(history))
+            if (targets.Contains(bitten))
             {
-                int value = 33 * biteHistory[history];
+                int value = 33 * biteHistory[bitten];
                 if (Util.Rand(value))
                 {
-                    targets.Remove(history);
+                    targets.Remove(bitten);
                 }
             }
         }

@@ -495,9 +495,9 @@ public class Reimu : Player
             Action = () =>
             {
                 StageController.AddHistory("プレイヤースペルで脱落した人狼の数を確認します。");
-                var step = StageController.Singleton.CharactersOnStage.FindAll(c => c.RoleType == RoleType.Werewolf && c.Status.IsDead).Count;
-                StageController.Singleton.AddMessage("これまでに脱落した人狼の数は" + step + "匹です。");
-                History += "脱落狼(" + step + ") ";
+                var deadWolves = StageController.Singleton.CharactersOnStage.FindAll(c => c.RoleType == RoleType.Werewolf && c.Status.IsDead).Count;
+                StageController.Singleton.AddMessage("これまでに脱落した人狼の数は" + deadWolves + "匹です。");
+                History += "脱落狼(" + deadWolves + ") ";
             }
         });
         // 霊符「夢想封印」
