@@ -107,8 +107,8 @@ public abstract class Hamlet : MonoBehaviour
         new EventFlow("st14", "st15") { BgmName = "MainLuna" },
         new EventFlow("st15", "stEnding") { BgmName = "MainLuna" },
         new EventFlow("stEnding", "Talk", "stClear"),
-        new EventFlow("stClear", "Share", (string)null),
-        new EventFlow("unlock", "Talk", (string)null) { BgmName = "Unlock" },
+        new EventFlow("stClear", "Share", null),
+        new EventFlow("unlock", "Talk", null) { BgmName = "Unlock" },
     };
     public abstract List<EventFlow> GetEventFlows();
 

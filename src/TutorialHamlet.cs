@@ -76,8 +76,8 @@ public class TutorialHamlet : Hamlet
 
         new EventFlow("tutorial10", "tutorialEnding"),
         new EventFlow("tutorialEnding", "Talk", "stClear"),
-        new EventFlow("stClear", "Share", (string)null){UnlockEventName = "tutorialClear"},
-        new EventFlow("tutorialClear","Talk", (string)null){ BgmName = "Unlock"},
+        new EventFlow("stClear", "Share", null){UnlockEventName = "tutorialClear"},
+        new EventFlow("tutorialClear","Talk", null){ BgmName = "Unlock"},
     };
 
 

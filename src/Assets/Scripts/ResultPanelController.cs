@@ -51,7 +51,7 @@ public class ResultPanelController : UIPanelController
 
         skillPoint = score;
 
-        var totalPoint = StageSaveData.CurrentPlayer.SkillPoint + (skillPoint);
+        var totalPoint = StageSaveData.CurrentPlayer.SkillPoint + skillPoint;
         ResultText.text += Environment.NewLine + "累計 Skill Point : " + totalPoint;
     }
 

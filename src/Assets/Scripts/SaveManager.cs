@@ -193,8 +193,7 @@ public static class SaveManager
         if (sendLog)
         {
             var analyticsEventName = appCode + "_" + eventName;
-            AnalyticsResult result;
-            result = Analytics.CustomEvent(analyticsEventName, new Dictionary<string, object>
+            var result = Analytics.CustomEvent(analyticsEventName, new Dictionary<string, object>
                 () {
                 { key, value }
             });

@@ -70,8 +70,6 @@ public class Werewolf : Psycho
 
     static Character GetBittenCharacter(List<Character> all)
     {
-        bool bResult = true;
-
         List<Character> targets = all.FindAll(
             c => !c.RoleType.IsOutOfBitten
             && c.SelfStyledRoleType != RoleType.Cat
@@ -165,7 +163,7 @@ public class Werewolf : Psycho
         {
             foreach (CheckResult history in seer.Role.GetSelectedHistory())
             {
-                if (history.IsWerewolf == bResult)
+                if (history.IsWerewolf == true)
                 {
                     if (targets.Contains(history.Target))
                     {
@@ -180,7 +178,7 @@ public class Werewolf : Psycho
         {
             foreach (CheckResult history in lier.Role.GetSelectedHistory())
             {
-                if (history.IsWerewolf == !bResult)
+                if (history.IsWerewolf == false)
                 {
                     if (targets.Contains(history.Target))
                     {

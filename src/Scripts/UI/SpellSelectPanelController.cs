@@ -34,7 +34,6 @@ public class SpellSelectPanelController : UIPanelController
         this.PlayerImage.sprite = player.Data.CharacterImage;
         this.PlayerImage.SetNativeSize();
 
-        int index = 0;
         foreach(Spell spell in player.Spells)
         {
             if (spell.Gotten)
@@ -57,7 +56,6 @@ public class SpellSelectPanelController : UIPanelController
                     Button btn = g.GetComponent<Button>();
                     btn.onClick.AddListener(bc.OnClick);
                 }
-                index++;
             }
         }
     }

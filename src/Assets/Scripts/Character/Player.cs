@@ -826,8 +826,7 @@ public class Sakuya : Player
     public void SpellKill(Character character)
     {
         StageController.Singleton.AddMessage("プレイヤースペルで" + character.Name + "を処刑します。");
-        var stage = StageController.Singleton;
-        stage.Punish(character);
+        StageController.Singleton.Punish(character);
         History += "処刑(" + character.NameInShort + ") ";
         if(StageController.Singleton.PlayCharacter.Status.IsDead && StageController.Singleton.PlayCharacter == Werewolf.AimedCharacter)
         {

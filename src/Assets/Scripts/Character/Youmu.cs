@@ -17,7 +17,7 @@ public class Youmu : Player
 
     protected override void SpellInit ()
     {
-        Spell spell = new Spell
+        AddSpell(new Spell
             () {
             Id = 401,
             Name = "獄界剣「二百由旬の一閃」",
@@ -29,8 +29,7 @@ public class Youmu : Player
             Callback = SpellDefenceCallback,
             CallbackCondition = SpellConditionAlivesOnly,
             Gotten = true
-        };
-        AddSpell(spell);
+        });
 
         AddSpell(new Spell
             () {
@@ -57,7 +56,7 @@ public class Youmu : Player
             }
         });
 
-        spell = new Spell
+        AddSpell(new Spell
             () {
             Id = 403,
             Name = "魂魄「幽明求聞持聡明の法」",
@@ -76,8 +75,7 @@ public class Youmu : Player
             canHaunt = false;
         },
         CallbackCondition = SpellConditionAlivesOnly
-        };
-        AddSpell(spell);
+        });
 
         AddSpell(new Spell
             () {
@@ -111,8 +109,7 @@ public class Youmu : Player
             Action = delegate ()
         {
                 StageController.AddHistory("プレイヤースペルで残りの人狼と狐の総数を確認します。");
-                var alives = StageController.Singleton.Alives.FindAll(c => c.RoleType == RoleType.Werewolf || Fox.HasRole(c));
-                var aliveCount = alives.Count;
+                var aliveCount = StageController.Singleton.Alives.FindAll(c => c.RoleType == RoleType.Werewolf || Fox.HasRole(c)).Count;
                 StageController.Singleton.AddMessage(aliveCount + "匹の人外が残っているようです。");
                 History += "人外確認(" + aliveCount + ") ";
             }
