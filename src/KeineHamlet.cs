@@ -7,7 +7,7 @@ public class KeineHamlet : Hamlet
     // 加筆修正完了版の画像
     public Sprite GmSecondSprite;
 
-    // スペルカード効果その1　過去日付のDayTimeが変わった際の日記が書き換えられる
+    // スペルカード効果　過去日付のDayTimeが変わった際の日記が書き換えられる
     private Dictionary<Role, string> GenerateResult;
 
     /// <summary>

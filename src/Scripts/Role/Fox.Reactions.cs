@@ -15,7 +15,7 @@ public partial class Fox
     }
 
 
-    //7 人狼判定を受けた時に発火する特殊能力 - 狐
+    //人狼判定を受けた時に発火する特殊能力 - 狐
     //現在実装してるのは狐だけだけど将来有望だぜ的な。
     public override void Init()
     {

@@ -84,7 +84,7 @@ public class Senko : Fox
     bool canFireKnight = false;
     bool canFireAll = false;
 
-    //人狼要素4-2：仙狐系狐火発火(狐要素8-2 : 狐火発火)
+    //仙狐系狐火発火
     public override bool Seen(Character seer)
     {
         bool wasDead = Self.Status.IsDead;
