@@ -85,9 +85,9 @@ public class ShareController : MonoBehaviour
 
     public void OnShareButtonClick()
     {
-        var hamlet = StageSaveData.CurrentHamlet.Name;
+        var hamletName = StageSaveData.CurrentHamlet.Name;
         SaveManager.SendLog("ShareWithSns", null); 
-        SocialConnector.SocialConnector.Share(hamlet+ "クリア！ #東方人狼噺 ",
+        SocialConnector.SocialConnector.Share(hamletName+ "クリア！ #東方人狼噺 ",
                                               "https://play.google.com/store/apps/details?id=com.GardeVo.TohoJinro");
     }
 

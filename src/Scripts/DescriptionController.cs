@@ -12,7 +12,7 @@ public class DescriptionController : EventController
         base.OnStarted();
     }
 
-    Description prevTalk;
+    Description prevDescription;
 
     protected override void Update()
     {
@@ -27,42 +27,42 @@ public class DescriptionController : EventController
             return;
         }
 
-        var talk = new Description(message);
+        var description = new Description(message);
 
-        if (prevTalk == null || prevTalk.BackImageName != talk.BackImageName)
+        if (prevDescription == null || prevDescription.BackImageName != description.BackImageName)
         {
-            var backImagePath = ResourcePath + "/BackImages/" + talk.BackImageName;
+            var backImagePath = ResourcePath + "/BackImages/" + description.BackImageName;
             var backImage = Resources.Load<Sprite>(backImagePath);
             BackImage.sprite = backImage;
 
-            if (string.IsNullOrEmpty(talk.BackImageDiffName))
+            if (string.IsNullOrEmpty(description.BackImageDiffName))
             {
                 this.BackImageDiff.enabled = false;
             }
             else
             {
                 this.BackImageDiff.enabled = true;
-                var backImageDiffPath = ResourcePath + "/BackImages/" + talk.BackImageDiffName;
+                var backImageDiffPath = ResourcePath + "/BackImages/" + description.BackImageDiffName;
                 var backImageDiff = Resources.Load<Sprite>(backImageDiffPath);
                 BackImageDiff.sprite = backImageDiff;
             }
         }
-        else if (prevTalk.BackImageDiffName != talk.BackImageDiffName)
+        else if (prevDescription.BackImageDiffName != description.BackImageDiffName)
         {
-            if (string.IsNullOrEmpty(talk.BackImageDiffName))
+            if (string.IsNullOrEmpty(description.BackImageDiffName))
             {
                 this.BackImageDiff.enabled = false;
             }
             else
             {
                 this.BackImageDiff.enabled = true;
-                var backImageDiffPath = ResourcePath + "/BackImages/" + talk.BackImageDiffName;
+                var backImageDiffPath = ResourcePath + "/BackImages/" + description.BackImageDiffName;
                 var backImageDiff = Resources.Load<Sprite>(backImageDiffPath);
                 BackImageDiff.sprite = backImageDiff;
             }
         }
 
-        MessageText.text = talk.Message;
-        prevTalk = talk;
+        MessageText.text = description.Message;
+        prevDescription = description;
     }
 }

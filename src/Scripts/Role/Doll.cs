@@ -45,17 +45,17 @@ public class Doll : Role
 		// 自爆可能な場合は処刑による自爆
 		if (CanSacrifice)
 		{
-			Character defenced = StageController.Singleton.Alives.FindRandom(c => !c.RoleType.IsOutOfBitten);
-			if (defenced != null)
+			Character victim = StageController.Singleton.Alives.FindRandom(c => !c.RoleType.IsOutOfBitten);
+			if (victim != null)
 			{
-				if (!defenced.IsDefenced)
+				if (!victim.IsDefenced)
 				{
-					StageController.AddHistory(Self.NameWithRole + "が最期に" + defenced.NameWithRole + "を巻き込み自爆しました。");
-					StageController.Singleton.Kill(defenced);
+					StageController.AddHistory(Self.NameWithRole + "が最期に" + victim.NameWithRole + "を巻き込み自爆しました。");
+					StageController.Singleton.Kill(victim);
 				}
 				else
 				{
-					StageController.AddHistory(Self.NameWithRole + "が最期に自爆しましたが、" + defenced.NameWithRole + "は護衛されており無事でした。");
+					StageController.AddHistory(Self.NameWithRole + "が最期に自爆しましたが、" + victim.NameWithRole + "は護衛されており無事でした。");
 				}
 			}
 			else
