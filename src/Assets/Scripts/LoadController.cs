@@ -253,8 +253,7 @@ public class LoadController : MonoBehaviour
             }
         }
 
-        var t = TIPS.GetRandom();
-        TipsDescription.text = t;
+        TipsDescription.text = TIPS.GetRandom();
         TipsPanel.Enable();
     }
 }
